@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+
+namespace ManagedINI
+{
+    /// <summary>
+    /// <para>INIManager is a managed DLL that reads and writes Win32 style INI files without Win32 functions, for use in cross platform applications, under Mono.net.</para>
+    /// </summary>
+    public class INIManager
+    {
+        /// <summary>
+        /// Create a new instance of INIManager.
+        /// </summary>
+        public INIManager()
+        {
+
+            
+        }
+        /// <summary>
+        /// <para>Reads from a Win32 .ini file and returns the key's value.</para>
+        /// 
+        /// <para>Returns an empty string if not found.</para>
+        /// </summary>
+        /// <param name="section">Section of .ini to contain the data.</param>
+        /// <param name="key">Name of value to receive.</param>
+        /// <param name="filename">File to operate on.</param>
+        /// <returns>INI Value or empty string if not found.</returns>
+        public static string ReadKey(string section, string key, string filename)
+        {
+            Console.WriteLine("Request for {0} in {1} in File {2}.", key, section, filename);
+
+            Regex rSections = new Regex(@"\[[a-z,A-Z,0-9, ]*\][\r\n]*([^=\[\]]+=[^=\r\n\[\]]*[\r\n]+)*[\r\n]*");
+            Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n=]*)");
+
+            string content = OpenFile(filename, false);
+
+            section = "[" + section + "]";
+
+            MatchCollection sections = rSections.Matches(content);
+            foreach(Match section_match in sections)
+            {
+                if (section_match.Value.StartsWith(section)) // Entire block is captured, so should start with [section] (between whitespace / line terminators)
+                {
+                    MatchCollection keys = rKeys.Matches(section_match.Value);
+                    foreach(Match keymatch in keys)
+                    {
+                        string[] data = keymatch.Value.Split(new char[] { '=' }, 2);
+                        if (data[0] == key)
+                        {
+                            return data[1];
+                        }
+                    }
+                }
+            }
+
+            return "";
+        }
+
+        /// <summary>
+        /// <para>Writes to a Win32 .ini file the desired section/key pair.</para>
+        /// 
+        /// <para>Use <paramref name="overwrite"/> to specify if existing key should be modified (Not yet implemented!)</para>
+        /// 
+        /// <para>NOTE: Unimplemented Method.</para>
+        /// </summary>
+        /// <param name="section">Section name to store value under.</param>
+        /// <param name="key">Key name to store value under.</param>
+        /// <param name="val">Value to store.</param>
+        /// <param name="filename">.ini file to operate on.</param>
+        /// <param name="overwrite">Whether existing key values should be overwritten.</param>
+        /// <exception cref="System.NotImplementedException"></exception>
+        public static void WriteKey(string section, string key, string val, string filename, bool overwrite)
+        {
+            Regex rSections = new Regex(@"\[[a-z,A-Z,0-9, ]*\][\r\n]*([a-z,A-Z,0-9, ]+=[a-z,A-Z,0-9, ]*[\r\n]+)*[\r\n]*");
+            Regex rKeys = new Regex(@"([a-z,A-Z,0-9, ]+=[a-z,A-Z,0-9, ]*)");
+
+            string content = OpenFile(filename, true);
+
+            throw new NotImplementedException("Write Method Not Implemented.");
+        }
+
+        /// <param name="write">If true open a file read/write otherwise open in read only mode.</param>
+        private static string OpenFile(string filename, bool write)
+        {
+            FileStream f = new FileStream(filename, write ? FileMode.OpenOrCreate : FileMode.Open, write ? FileAccess.ReadWrite : FileAccess.Read);
+
+            StreamReader r = new StreamReader(f);
+
+            string contents = r.ReadToEnd();
+
+            r.Close();
+            f.Close();
+
+            return contents;            
+        }
+
+        private static void WriteFile(string filename, string text)
+        {
+            FileStream f = new FileStream(filename, FileMode.Open, FileAccess.Write, FileShare.None);
+            StreamWriter w = new StreamWriter(f);
+            w.Close();
+            f.Close();
+        }
+    }
+}
