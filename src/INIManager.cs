@@ -30,7 +30,7 @@ namespace ManagedINI
         {
             Console.WriteLine("Request for {0} in {1} in File {2}.", key, section, filename);
 
-            Regex rSections = new Regex(@"\[[a-z,A-Z,0-9, ]*\][\r\n]*([^=\[\]]+=[^=\r\n\[\]]*[\r\n]+)*[\r\n]*");
+            Regex rSections = new Regex(@"\[[a-z,A-Z,0-9, ]*\][\r\n]*([^=\[\]]+=[^=\r\n\[\]]*([\r\n]+|$))*[\r\n]*");
             Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n=]*)");
 
             string content = OpenFile(filename, false);

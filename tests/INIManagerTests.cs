@@ -25,5 +25,11 @@ namespace ManagedINI.Tests
             Assert.Equal("COM2", INIManager.ReadKey("Other", "Port", file));
             Assert.Equal("", INIManager.ReadKey("Main", "Missing", file));
         }
+
+        [Fact]
+        public void ReadKeyFindsLastLineWithoutLineBreak()
+        {
+            Assert.Equal("9600", INIManager.ReadKey("Main", "Baud", NewFile("[Main]\nPort=COM1\nBaud=9600")));
+        }
     }
 }
