@@ -60,24 +60,55 @@ namespace ManagedINI
         /// <summary>
         /// <para>Writes to a Win32 .ini file the desired section/key pair.</para>
         /// 
-        /// <para>Use <paramref name="overwrite"/> to specify if existing key should be modified (Not yet implemented!)</para>
-        /// 
-        /// <para>NOTE: Unimplemented Method.</para>
+        /// <para>Use <paramref name="overwrite"/> to specify if existing key should be modified.</para>
         /// </summary>
         /// <param name="section">Section name to store value under.</param>
         /// <param name="key">Key name to store value under.</param>
         /// <param name="val">Value to store.</param>
         /// <param name="filename">.ini file to operate on.</param>
         /// <param name="overwrite">Whether existing key values should be overwritten.</param>
-        /// <exception cref="System.NotImplementedException"></exception>
         public static void WriteKey(string section, string key, string val, string filename, bool overwrite)
         {
-            Regex rSections = new Regex(@"\[[a-z,A-Z,0-9, ]*\][\r\n]*([a-z,A-Z,0-9, ]+=[a-z,A-Z,0-9, ]*[\r\n]+)*[\r\n]*");
-            Regex rKeys = new Regex(@"([a-z,A-Z,0-9, ]+=[a-z,A-Z,0-9, ]*)");
+            Regex rSections = new Regex(@"\[[a-z,A-Z,0-9, ]*\][\r\n]*([^=\[\]]+=[^=\r\n\[\]]*([\r\n]+|$))*[\r\n]*");
+            Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n=]*)");
 
             string content = OpenFile(filename, true);
+            string text = key + "=" + val;
+            int at = -1; // Where the new line goes: after its section's last line, or at the end of the file
 
-            throw new NotImplementedException("Write Method Not Implemented.");
+            foreach(Match section_match in rSections.Matches(content))
+            {
+                if (section_match.Value.StartsWith("[" + section + "]"))
+                {
+                    foreach(Match keymatch in rKeys.Matches(section_match.Value))
+                    {
+                        if (keymatch.Value.Split(new char[] { '=' }, 2)[0] == key)
+                        {
+                            if (overwrite)
+                            {
+                                WriteFile(filename, content.Remove(section_match.Index + keymatch.Index, keymatch.Length).Insert(section_match.Index + keymatch.Index, text));
+                            }
+                            return;
+                        }
+                    }
+                    at = section_match.Index + section_match.Value.TrimEnd('\r', '\n').Length;
+                }
+            }
+
+            if (at < 0)
+            {
+                at = content.Length;
+                text = "[" + section + "]" + Environment.NewLine + text;
+            }
+            if (at > 0 && content[at - 1] != '\n' && content[at - 1] != '\r')
+            {
+                text = Environment.NewLine + text;
+            }
+            if (at == content.Length)
+            {
+                text += Environment.NewLine;
+            }
+            WriteFile(filename, content.Insert(at, text));
         }
 
         /// <param name="write">If true open a file read/write otherwise open in read only mode.</param>
@@ -97,8 +128,9 @@ namespace ManagedINI
 
         private static void WriteFile(string filename, string text)
         {
-            FileStream f = new FileStream(filename, FileMode.Open, FileAccess.Write, FileShare.None);
+            FileStream f = new FileStream(filename, FileMode.Truncate, FileAccess.Write, FileShare.None);
             StreamWriter w = new StreamWriter(f);
+            w.Write(text);
             w.Close();
             f.Close();
         }

@@ -31,5 +31,40 @@ namespace ManagedINI.Tests
         {
             Assert.Equal("9600", INIManager.ReadKey("Main", "Baud", NewFile("[Main]\nPort=COM1\nBaud=9600")));
         }
+
+        [Fact]
+        public void WriteKeyCreatesFileAndSections()
+        {
+            string file = NewFile(null);
+
+            INIManager.WriteKey("Main", "Port", "COM1", file, false);
+            INIManager.WriteKey("Other", "Port", "COM2", file, false);
+
+            Assert.Equal("COM1", INIManager.ReadKey("Main", "Port", file));
+            Assert.Equal("COM2", INIManager.ReadKey("Other", "Port", file));
+        }
+
+        [Fact]
+        public void WriteKeyOverwritesExistingKeyOnlyWhenAsked()
+        {
+            string file = NewFile("[Main]\nRatio=1.5\nPath=C:\\data\n");
+
+            INIManager.WriteKey("Main", "Ratio", "9", file, false);
+            Assert.Equal("[Main]\nRatio=1.5\nPath=C:\\data\n", File.ReadAllText(file));
+
+            INIManager.WriteKey("Main", "Ratio", "2", file, true);
+            Assert.Equal("[Main]\nRatio=2\nPath=C:\\data\n", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void WriteKeyAddsKeyInsideItsOwnSection()
+        {
+            string file = NewFile("[A]\nx=1\n\n[B]\ny=2");
+
+            INIManager.WriteKey("A", "k", "v", file, false);
+            INIManager.WriteKey("B", "z", "3", file, false);
+
+            Assert.Equal("[A]\nx=1\nk=v\n\n[B]\ny=2\nz=3\n", File.ReadAllText(file));
+        }
     }
 }
