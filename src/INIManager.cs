@@ -30,8 +30,8 @@ namespace ManagedINI
         {
             Console.WriteLine("Request for {0} in {1} in File {2}.", key, section, filename);
 
-            Regex rSections = new Regex(@"\[[a-z,A-Z,0-9, ]*\][\r\n]*([^=\[\]]+=[^=\r\n\[\]]*([\r\n]+|$))*[\r\n]*");
-            Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n=]*)");
+            Regex rSections = new Regex(@"\[[^\[\]\r\n]*\][\r\n]*((?![ \t]*\[)[^\r\n]+([\r\n]+|$))*[\r\n]*");
+            Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n]*)");
 
             string content = OpenFile(filename, false);
 
@@ -45,7 +45,7 @@ namespace ManagedINI
                     MatchCollection keys = rKeys.Matches(section_match.Value);
                     foreach(Match keymatch in keys)
                     {
-                        string[] data = keymatch.Value.Split(new char[] { '=' }, 2);
+                        string[] data = Array.ConvertAll(keymatch.Value.Split(new char[] { '=' }, 2), s => s.Trim());
                         if (data[0] == key)
                         {
                             return data[1];
@@ -69,8 +69,8 @@ namespace ManagedINI
         /// <param name="overwrite">Whether existing key values should be overwritten.</param>
         public static void WriteKey(string section, string key, string val, string filename, bool overwrite)
         {
-            Regex rSections = new Regex(@"\[[a-z,A-Z,0-9, ]*\][\r\n]*([^=\[\]]+=[^=\r\n\[\]]*([\r\n]+|$))*[\r\n]*");
-            Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n=]*)");
+            Regex rSections = new Regex(@"\[[^\[\]\r\n]*\][\r\n]*((?![ \t]*\[)[^\r\n]+([\r\n]+|$))*[\r\n]*");
+            Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n]*)");
 
             string content = OpenFile(filename, true);
             string text = key + "=" + val;
@@ -82,7 +82,7 @@ namespace ManagedINI
                 {
                     foreach(Match keymatch in rKeys.Matches(section_match.Value))
                     {
-                        if (keymatch.Value.Split(new char[] { '=' }, 2)[0] == key)
+                        if (keymatch.Value.Split(new char[] { '=' }, 2)[0].Trim() == key)
                         {
                             if (overwrite)
                             {
@@ -128,7 +128,8 @@ namespace ManagedINI
 
         private static void WriteFile(string filename, string text)
         {
-            FileStream f = new FileStream(filename, FileMode.Truncate, FileAccess.Write, FileShare.None);
+            FileStream f = new FileStream(filename, FileMode.Open, FileAccess.Write, FileShare.None);
+            f.SetLength(0);
             StreamWriter w = new StreamWriter(f);
             w.Write(text);
             w.Close();

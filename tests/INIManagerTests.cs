@@ -24,6 +24,10 @@ namespace ManagedINI.Tests
             Assert.Equal("COM1", INIManager.ReadKey("Main", "Port", file));
             Assert.Equal("COM2", INIManager.ReadKey("Other", "Port", file));
             Assert.Equal("", INIManager.ReadKey("Main", "Missing", file));
+
+            file = NewFile("[my_app.v-2]\n; see [docs]\nUrl=http://x/?a=1\nPort = COM1\n");
+            Assert.Equal("http://x/?a=1", INIManager.ReadKey("my_app.v-2", "Url", file));
+            Assert.Equal("COM1", INIManager.ReadKey("my_app.v-2", "Port", file));
         }
 
         [Fact]
@@ -54,6 +58,11 @@ namespace ManagedINI.Tests
 
             INIManager.WriteKey("Main", "Ratio", "2", file, true);
             Assert.Equal("[Main]\nRatio=2\nPath=C:\\data\n", File.ReadAllText(file));
+
+            file = NewFile("[my_app.v-2]\n; see [docs]\nUrl=http://x/?a=1\nPort = COM1\n");
+            INIManager.WriteKey("my_app.v-2", "Url", "http://y/", file, true);
+            INIManager.WriteKey("my_app.v-2", "Port", "COM2", file, false);
+            Assert.Equal("[my_app.v-2]\n; see [docs]\nUrl=http://y/\nPort = COM1\n", File.ReadAllText(file));
         }
 
         [Fact]
