@@ -9,6 +9,9 @@ namespace ManagedINI
     /// </summary>
     public class INIManager
     {
+        private static readonly Regex rSections = new Regex(@"\[[^\[\]\r\n]*\][\r\n]*((?![ \t]*\[)[^\r\n]+([\r\n]+|$))*[\r\n]*"); // A [section] line and every line up to the next one
+        private static readonly Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n]*)"); // A key=value line
+
         /// <summary>
         /// Create a new instance of INIManager.
         /// </summary>
@@ -29,9 +32,6 @@ namespace ManagedINI
         public static string ReadKey(string section, string key, string filename)
         {
             Console.WriteLine("Request for {0} in {1} in File {2}.", key, section, filename);
-
-            Regex rSections = new Regex(@"\[[^\[\]\r\n]*\][\r\n]*((?![ \t]*\[)[^\r\n]+([\r\n]+|$))*[\r\n]*");
-            Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n]*)");
 
             string content = OpenFile(filename, false);
 
@@ -69,9 +69,6 @@ namespace ManagedINI
         /// <param name="overwrite">Whether existing key values should be overwritten.</param>
         public static void WriteKey(string section, string key, string val, string filename, bool overwrite)
         {
-            Regex rSections = new Regex(@"\[[^\[\]\r\n]*\][\r\n]*((?![ \t]*\[)[^\r\n]+([\r\n]+|$))*[\r\n]*");
-            Regex rKeys = new Regex(@"([^=\[\]\r\n]+=[^\r\n]*)");
-
             string content = OpenFile(filename, true);
             string text = key + "=" + val;
             int at = -1; // Where the new line goes: after its section's last line, or at the end of the file
